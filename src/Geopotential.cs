@@ -15,11 +15,19 @@ public sealed class Geopotential
     private readonly BodyRotation rotation;
     private readonly SphericalHarmonicCoefficient[] coefficients;
 
+    /// <summary>
+    /// The acceleration of a degree-n term needs V and W up to degree and order n + 1, so the
+    /// recursion's tables are two wider than the highest degree. Fixed with the coefficients, it
+    /// is found once here rather than on every evaluation.
+    /// </summary>
+    private readonly int recursionSize;
+
     private Geopotential(double referenceRadius, BodyRotation rotation, SphericalHarmonicCoefficient[] coefficients)
     {
         this.referenceRadius = referenceRadius;
         this.rotation = rotation;
         this.coefficients = coefficients;
+        recursionSize = coefficients.Select(coefficient => coefficient.Degree).DefaultIfEmpty(0).Max() + 2;
     }
 
     /// <summary>
@@ -75,8 +83,7 @@ public sealed class Geopotential
         double z0 = referenceRadius * bodyFixed.Z / r2;
         double rho = referenceRadius * referenceRadius / r2;
 
-        // The acceleration of a degree-n term needs V and W up to degree and order n + 1.
-        int size = coefficients.Select(coefficient => coefficient.Degree).DefaultIfEmpty(0).Max() + 2;
+        int size = recursionSize;
         var v = new double[size, size];
         var w = new double[size, size];
         v[0, 0] = referenceRadius / Math.Sqrt(r2);
