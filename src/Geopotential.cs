@@ -83,11 +83,10 @@ public sealed class Geopotential
         double z0 = referenceRadius * bodyFixed.Z / r2;
         double rho = referenceRadius * referenceRadius / r2;
 
-        int size = recursionSize;
-        var v = new double[size, size];
-        var w = new double[size, size];
+        var v = new double[recursionSize, recursionSize];
+        var w = new double[recursionSize, recursionSize];
         v[0, 0] = referenceRadius / Math.Sqrt(r2);
-        for (int m = 0; m < size; m++)
+        for (int m = 0; m < recursionSize; m++)
         {
             if (m > 0)
             {
@@ -95,13 +94,13 @@ public sealed class Geopotential
                 w[m, m] = (2 * m - 1) * (x0 * w[m - 1, m - 1] + y0 * v[m - 1, m - 1]);
             }
 
-            if (m + 1 < size)
+            if (m + 1 < recursionSize)
             {
                 v[m + 1, m] = (2 * m + 1) * z0 * v[m, m];
                 w[m + 1, m] = (2 * m + 1) * z0 * w[m, m];
             }
 
-            for (int n = m + 2; n < size; n++)
+            for (int n = m + 2; n < recursionSize; n++)
             {
                 v[n, m] = ((2 * n - 1) * z0 * v[n - 1, m] - (n + m - 1) * rho * v[n - 2, m]) / (n - m);
                 w[n, m] = ((2 * n - 1) * z0 * w[n - 1, m] - (n + m - 1) * rho * w[n - 2, m]) / (n - m);
